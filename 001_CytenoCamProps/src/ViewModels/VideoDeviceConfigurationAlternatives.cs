@@ -1,6 +1,7 @@
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Windows.Input;
+using Cyteno.CalriRex.ViewModels;
 using Cyteno.CamProps.Configuration;
 using Cyteno.CamProps.Devices;
 using Cyteno.CamProps.Observables;

@@ -24,6 +24,16 @@ public class VideoDeviceConfigurationService : ObservableObject
     {
         _videoDeviceInfoService                                  =  videoDeviceInfoService;
         _videoDeviceInfoService.DeviceInfos.CollectionChanged += HandleDeviceInfosChanged;
+        _videoDeviceInfoService.SelectedVideoDeviceInfoChanged += HandleSelectedVideoDeviceInfoChanged;
+    }
+
+    /// <summary>
+    /// The sets shown are those of the selected camera, none when no camera is selected.
+    /// </summary>
+    private void HandleSelectedVideoDeviceInfoChanged( object? sender, EventArgs e )
+    {
+        var selectedVideoDeviceInfo = _videoDeviceInfoService.SelectedVideoDeviceInfo;
+        AlternativesForCurrentVideoDevice = selectedVideoDeviceInfo == null ? null : GetOrCreateAlternativesForDevice( selectedVideoDeviceInfo );
     }
 
     /// <summary>
@@ -115,6 +125,9 @@ public class VideoDeviceConfigurationService : ObservableObject
                 configurations.AddNewAlternative( configurationData );
             }
         }
+
+        // Every collection was replaced, so the selected camera's sets are looked up again.
+        HandleSelectedVideoDeviceInfoChanged( this, EventArgs.Empty );
     }
 
     public VideoDevicesConfigurationData GetConfigurationData()
