@@ -14,6 +14,7 @@ namespace CamProps.Tests
         [Fact]
         public void SavedSetsAndCameraComeBackAfterRestart()
         {
+            Settings.Default.Reset();
             using (var before = StandInCameras.Connect("J1 Front", "J1 Side"))
             {
                 var deviceInfos = before.GetRequiredService<VideoDeviceInfoService>();
