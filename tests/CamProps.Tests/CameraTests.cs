@@ -49,6 +49,11 @@ namespace CamProps.Tests
             Assert.Equal("J3 Alpha", deviceInfos.SelectedVideoDeviceInfo.Name);
             Assert.Null(bravoSets.DeviceInfo.Device);
             Assert.Equal(new[] { "One", "Two" }, configurations.GetConfigurationData()["J3 Bravo"].Keys);
+
+            // Two cameras of one model report the same name; both are listed.
+            StandInCameras.Plug("J3 Alpha", "J3 Alpha");
+            refresh.Execute();
+            Assert.Equal(2, deviceInfos.DeviceInfos.Count(deviceInfo => deviceInfo.Name == "J3 Alpha" && deviceInfo.Device != null));
         }
 
         [Fact]

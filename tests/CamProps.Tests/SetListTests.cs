@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Linq;
@@ -95,15 +96,28 @@ namespace CamProps.Tests
             Assert.Equal(new[] { 1, 1, 1 }, new[] { a.HandlerCount, b.HandlerCount, c.HandlerCount });
         }
 
+        [Fact]
+        public void ChangesInsideListedItemsAreReportedUntilTheListIsCleared()
+        {
+            var inner = new ObservableCollection<string>();
+            var item = new CountingItem();
+            var collection = new EnhancedObservableCollection<object> { inner, item };
+            var changes = new List<NotifyCollectionChangedAction>();
+            collection.CollectionChanged += (_, e) => changes.Add(e.Action);
+
+            inner.Add("listed");
+            collection.Clear();
+            inner.Add("cleared");
+
+            Assert.Equal(new[] { NotifyCollectionChangedAction.Reset, NotifyCollectionChangedAction.Reset }, changes);
+            Assert.Equal(0, item.HandlerCount);
+        }
+
         private sealed class CountingItem : INotifyPropertyChanged
         {
-            public int HandlerCount { get; private set; }
+            public int HandlerCount => PropertyChanged?.GetInvocationList().Length ?? 0;
 
-            public event PropertyChangedEventHandler PropertyChanged
-            {
-                add => HandlerCount++;
-                remove => HandlerCount--;
-            }
+            public event PropertyChangedEventHandler PropertyChanged;
         }
     }
 }

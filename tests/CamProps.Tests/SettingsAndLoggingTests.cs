@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.ExceptionServices;
+using Cyteno.CalriRex.Commands;
 using Cyteno.CamProps.Commands;
 using Cyteno.CamProps.Helpers;
 using Cyteno.CamProps.Properties;
@@ -21,6 +22,16 @@ namespace CamProps.Tests
 
             Assert.Equal("de", Settings.Default.Culture);
             Assert.True(services.GetRequiredService<IApplicationRestarter>().IsRestartRequested);
+        }
+
+        [Fact]
+        public void CommandsThatIgnoreTheirParameterRunWithATextParameter()
+        {
+            var runs = 0;
+
+            new ActionCommand(() => runs++).Execute("text from a control");
+
+            Assert.Equal(1, runs);
         }
 
         [Fact]

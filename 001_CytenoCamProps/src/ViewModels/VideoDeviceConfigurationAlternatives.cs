@@ -53,6 +53,8 @@ public class VideoDeviceConfigurationAlternatives : EnhancedObservableCollection
     /// <summary>
     /// Any collection change marks every cached index as stale. The first call afterwards resets
     /// all of them to -1, and each item is then looked up again only when it is first asked for.
+    /// A removed item keeps its old index, so a cached index counts only while it still points at
+    /// the item.
     /// </summary>
     public int IndexOf( VideoDeviceConfiguration configuration )
     {
@@ -70,7 +72,7 @@ public class VideoDeviceConfigurationAlternatives : EnhancedObservableCollection
             indecesUpdateRequested = false;
         }
 
-        if ( configuration.CachedIndex == -1 )
+        if ( configuration.CachedIndex == -1 || configuration.CachedIndex >= Count || this[configuration.CachedIndex] != configuration )
         {
             // The base lookup returns -1 for an item that is not in the list, so that item stays
             // uncached and is searched for on every call.

@@ -59,8 +59,9 @@ public sealed class VideoDeviceInfoService : ObservableObject, IDisposable
                 foreach ( var supportedDevice in deviceInfos.OrderBy( deviceInfo => deviceInfo.Name ).Where( deviceInfo => _videoDeviceAccess.IsSupportedDevice( deviceInfo ) ) )
                 {
                     // Existing entries are replaced in place, matched by name ignoring case, so
-                    // their position in the list stays the same.
-                    var index = DeviceInfos.IndexOf( di => String.Equals( di.Name, supportedDevice.Name, StringComparison.OrdinalIgnoreCase ) );
+                    // their position in the list stays the same. Only entries disposed above match,
+                    // so a second camera with the same name gets an entry of its own.
+                    var index = DeviceInfos.IndexOf( di => di.Device == null && String.Equals( di.Name, supportedDevice.Name, StringComparison.OrdinalIgnoreCase ) );
                     if ( index != -1 )
                     {
                         DeviceInfos[index] = supportedDevice;
@@ -69,6 +70,12 @@ public sealed class VideoDeviceInfoService : ObservableObject, IDisposable
                     {
                         DeviceInfos.Add( supportedDevice );
                     }
+                }
+
+                // Devices that are not supported are not listed, so they are disposed here.
+                foreach ( var unlistedDevice in deviceInfos.Except( DeviceInfos ) )
+                {
+                    unlistedDevice.Dispose();
                 }
 
                 // Remove devices that have no device

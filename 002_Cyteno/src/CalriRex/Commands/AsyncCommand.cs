@@ -83,7 +83,7 @@ namespace Cyteno.CalriRex.Commands
 
     /// <summary>
     /// Unlike the parameterless version, exceptions are not caught here. They fault the task
-    /// returned by ExecuteAsync.
+    /// returned by ExecuteAsync, and Execute logs them.
     /// </summary>
     public abstract class AsyncCommand<TParameter> : IAsyncCommand
     {
@@ -93,9 +93,16 @@ namespace Cyteno.CalriRex.Commands
 
         protected abstract bool DoCanExecute(TParameter? parameter);
 
-        public void Execute(object? parameter)
+        public async void Execute(object? parameter)
         {
-            _ = ExecuteAsync(parameter);
+            try
+            {
+                await ExecuteAsync(parameter);
+            }
+            catch (Exception exception)
+            {
+                _ = Logger.Log(exception.GetType().Name + ": " + exception.GetMessage());
+            }
         }
 
         public async Task ExecuteAsync(object parameter)

@@ -84,13 +84,13 @@ namespace Cyteno.CalriRex.Commands
         protected abstract bool DoCanExecute(TParameter? parameter);
 
         /// <summary>
-        /// Strings are parsed by the type's TypeConverter in the invariant culture, so XAML
-        /// parameter text can target a class type. Other values use "as", giving null on a type
-        /// mismatch.
+        /// Strings that are not already a T are parsed by the type's TypeConverter in the invariant
+        /// culture, so XAML parameter text can target a class type. Other values use "as", giving
+        /// null on a type mismatch.
         /// </summary>
         private T? GetValue<T>(object? valueAsObject) where T : class
         {
-            return valueAsObject is string valueAsString
+            return valueAsObject is string valueAsString && valueAsObject is not T
                 ? (T?)TypeDescriptor.GetConverter(typeof(T)).ConvertFromInvariantString(valueAsString)
                 : valueAsObject as T;
         }

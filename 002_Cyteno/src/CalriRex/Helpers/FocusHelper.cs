@@ -25,11 +25,16 @@ namespace Cyteno.CalriRex.Helpers
                         return;
                     }
 
-                    if (s_elementToFocus is Button button)
+                    // The target is cleared before focusing, so a Focus call made by a focus
+                    // handler queues a new callback and is not lost.
+                    var elementToFocus = s_elementToFocus;
+                    s_elementToFocus = null;
+
+                    if (elementToFocus is Button button)
                     {
                         KeyboardHelper.Focus(button);
                     }
-                    else if (s_elementToFocus is ListBox listBox)
+                    else if (elementToFocus is ListBox listBox)
                     {
                         if (listBox.SelectedIndex != -1)
                         {
@@ -47,11 +52,8 @@ namespace Cyteno.CalriRex.Helpers
                     }
                     else
                     {
-                        s_elementToFocus.Focus();
+                        elementToFocus.Focus();
                     }
-
-                    // Clearing the target lets the next Focus call queue a new callback.
-                    s_elementToFocus = null;
                 }
             }
 

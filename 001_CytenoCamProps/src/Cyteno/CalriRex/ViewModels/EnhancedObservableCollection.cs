@@ -80,7 +80,7 @@ namespace Cyteno.CalriRex.ViewModels
 
         private void HandleSubCollectionChanged(Object sender, NotifyCollectionChangedEventArgs e)
         {
-            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset, sender));
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         private void HandleItemChanged(Object sender, PropertyChangedEventArgs e)
@@ -285,6 +285,10 @@ namespace Cyteno.CalriRex.ViewModels
             {
                 item.PropertyChanged -= HandleItemChanged;
             }
+            foreach (INotifyCollectionChanged item in Items.OfType<INotifyCollectionChanged>())
+            {
+                item.CollectionChanged -= HandleSubCollectionChanged;
+            }
         }
 
         private void HookupItemChangedHandlers()
@@ -292,6 +296,10 @@ namespace Cyteno.CalriRex.ViewModels
             foreach (INotifyPropertyChanged item in Items.OfType<INotifyPropertyChanged>())
             {
                 item.PropertyChanged += HandleItemChanged;
+            }
+            foreach (INotifyCollectionChanged item in Items.OfType<INotifyCollectionChanged>())
+            {
+                item.CollectionChanged += HandleSubCollectionChanged;
             }
         }
 
@@ -349,6 +357,13 @@ namespace Cyteno.CalriRex.ViewModels
             // The hook receives the item being replaced and then its replacement.
             SettingItemAction?.Invoke(index, this[index], item);
             base.SetItem(index, item);
+        }
+
+        protected override void ClearItems()
+        {
+            // The Reset that Clear raises carries no old items, so their handlers are detached here.
+            RemoveItemChangedHandlers();
+            base.ClearItems();
         }
 
         protected override void RemoveItem(Int32 index)
