@@ -101,7 +101,7 @@ namespace Cyteno.CalriRex.Commands
             }
             catch (Exception exception)
             {
-                _ = Logger.Log(exception.GetType().Name + ": " + exception.GetMessage());
+                _ = Logger.Log(exception);
             }
         }
 
