@@ -6,6 +6,7 @@ using System.Threading;
 using System.Windows;
 using Cyteno.CalriRex.Services;
 using Cyteno.CamProps.Configuration;
+using Cyteno.CamProps.Helpers;
 using Cyteno.CamProps.Properties;
 using Cyteno.CamProps.Services;
 using Cyteno.CamProps.ViewModels;
@@ -34,23 +35,23 @@ namespace Cyteno.CamProps
         {
             // Logging is configured before any other startup work, so that work can already be
             // logged.
-            Cyteno.CamProps.Helpers.Logger.IsLoggingEnabled = Cyteno.CamProps.Properties.Settings.Default.LoggingEnabled;
-            String loggingDirectory = Cyteno.CamProps.Properties.Settings.Default.LoggingDirectory;
+            Logger.IsLoggingEnabled = Settings.Default.LoggingEnabled;
+            String loggingDirectory = Settings.Default.LoggingDirectory;
 
             // An empty logging directory falls back to the desktop, and the fallback is written
             // back into the setting.
             if (String.IsNullOrWhiteSpace(loggingDirectory) == true)
             {
                 loggingDirectory = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
-                Cyteno.CamProps.Properties.Settings.Default.LoggingDirectory = loggingDirectory;
+                Settings.Default.LoggingDirectory = loggingDirectory;
             }
-            Cyteno.CamProps.Helpers.Logger.LoggingDirectory = loggingDirectory;
+            Logger.LoggingDirectory = loggingDirectory;
 
 
             // An empty culture or "auto" takes the two-letter language of the current UI culture,
             // for example "de". The result is applied before any window is created, so its
             // resources load in that language.
-            _culture = Cyteno.CamProps.Properties.Settings.Default.Culture;
+            _culture = Settings.Default.Culture;
             if (String.IsNullOrEmpty(_culture) == true ||
                 String.Equals(_culture, "auto", StringComparison.OrdinalIgnoreCase) == true)
             {
@@ -68,7 +69,7 @@ namespace Cyteno.CamProps
 
         private void HandleExceptionNotification(Object sender, FirstChanceExceptionEventArgs e)
         {
-            Cyteno.CamProps.Helpers.Logger.LogFirstChanceException(e.Exception);
+            Logger.LogFirstChanceException(e.Exception);
         }
 
 
@@ -105,11 +106,11 @@ namespace Cyteno.CamProps
             // data is in place before the selection happens.
             _mainViewModel.VideoDeviceInfoService.Refresh();
 
-            VideoDevicesConfigurationData videoDevicesConfiguration = Cyteno.CamProps.Properties.Settings.Default.DeviceConfigurations;
+            VideoDevicesConfigurationData videoDevicesConfiguration = Settings.Default.DeviceConfigurations;
             _mainViewModel.VideoDeviceConfigurationService.SetConfigurationData(videoDevicesConfiguration);
 
 
-            String selectedDeviceName = Cyteno.CamProps.Properties.Settings.Default.SelectedDeviceName;
+            String selectedDeviceName = Settings.Default.SelectedDeviceName;
             _mainViewModel.VideoDeviceInfoService.SelectByName(selectedDeviceName);
 
             mainWindow.DataContext = _mainViewModel;

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Cyteno.CalriRex.ViewModels;
 using Cyteno.CamProps.Devices;
 using Cyteno.CamProps.Helpers;
 using Cyteno.CamProps.Observables;
 using Cyteno.CamProps.Services;
-using String = System.String;
 
 namespace Cyteno.CamProps.ViewModels;
 
@@ -19,7 +19,7 @@ public sealed class VideoDeviceInfoService : ObservableObject, IDisposable
     private bool   _hasDeviceInfos;
     private string _errorMessage;
     private VideoDeviceInfo _selectedVideoDeviceInfo;
-    public Cyteno.CalriRex.ViewModels.EnhancedObservableCollection<VideoDeviceInfo> DeviceInfos { get; } = new();
+    public EnhancedObservableCollection<VideoDeviceInfo> DeviceInfos { get; } = new();
     
     public VideoDeviceInfoService( IVideoDeviceAccess videoDeviceAccess )
     {
