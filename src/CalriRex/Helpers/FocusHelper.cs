@@ -16,7 +16,7 @@ namespace Cyteno.CalriRex.Helpers
 
         public static void Focus(UIElement element)
         {
-            /* local function */ void focus()
+            void focus()
             {
                 lock (s_lock)
                 {
@@ -62,9 +62,9 @@ namespace Cyteno.CalriRex.Helpers
             // queued.
             lock (s_lock)
             {
-                var focusCommand = s_elementToFocus == null;
+                var queueCallback = s_elementToFocus == null;
                 s_elementToFocus = element;
-                if (focusCommand)
+                if (queueCallback)
                 {
                     var dispatcher = element.Dispatcher;
                     if (dispatcher == null)
