@@ -5,7 +5,6 @@ using System.Runtime.ExceptionServices;
 using System.Threading;
 using System.Windows;
 using Cyteno.CalriRex.Services;
-using Cyteno.CamProps.Configuration;
 using Cyteno.CamProps.Helpers;
 using Cyteno.CamProps.Properties;
 using Cyteno.CamProps.Services;
@@ -106,12 +105,10 @@ namespace Cyteno.CamProps
             // data is in place before the selection happens.
             _mainViewModel.VideoDeviceInfoService.Refresh();
 
-            VideoDevicesConfigurationData videoDevicesConfiguration = Settings.Default.DeviceConfigurations;
-            _mainViewModel.VideoDeviceConfigurationService.SetConfigurationData(videoDevicesConfiguration);
+            _mainViewModel.VideoDeviceConfigurationService.SetConfigurationData(Settings.Default.DeviceConfigurations);
 
 
-            String selectedDeviceName = Settings.Default.SelectedDeviceName;
-            _mainViewModel.VideoDeviceInfoService.SelectByName(selectedDeviceName);
+            _mainViewModel.VideoDeviceInfoService.SelectByName(Settings.Default.SelectedDeviceName);
 
             mainWindow.DataContext = _mainViewModel;
             mainWindow.Show();

@@ -211,8 +211,7 @@ namespace Cyteno.CalriRex.ViewModels
 
         public void RaiseChangeNotification()
         {
-            var resetEvent = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset);
-            OnCollectionChanged(resetEvent);
+            OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
         /// <summary>
@@ -245,8 +244,7 @@ namespace Cyteno.CalriRex.ViewModels
 
             if (result == true)
             {
-                var resetEvent = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset);
-                OnCollectionChanged(resetEvent);
+                OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
 
             return result;

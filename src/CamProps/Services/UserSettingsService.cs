@@ -22,8 +22,7 @@ public class UserSettingsService : IUserSettingsService
     {
         // With no selection, a null name is saved, and SelectByName later falls back to the first
         // device.
-        var selectedDeviceName = _videoDeviceInfoService.SelectedVideoDeviceInfo?.Name;
-        Settings.Default.SelectedDeviceName = selectedDeviceName;
+        Settings.Default.SelectedDeviceName = _videoDeviceInfoService.SelectedVideoDeviceInfo?.Name;
         // This also writes the sets of cameras that are not connected, since the configuration
         // service keeps them under placeholders.
         Settings.Default.DeviceConfigurations = _videoDeviceConfigurationService.GetConfigurationData();

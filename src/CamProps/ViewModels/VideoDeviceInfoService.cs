@@ -103,8 +103,7 @@ public sealed class VideoDeviceInfoService : ObservableObject, IDisposable
         List<VideoDeviceInfo> devices = new List<VideoDeviceInfo>();
         foreach ( var device in DirectShowLib.DsDevice.GetDevicesOfCat( DirectShowLib.FilterCategory.VideoInputDevice ) )
         {
-            var vdi = new VideoDeviceInfo( device.Name, device );
-            devices.Add( vdi );
+            devices.Add( new VideoDeviceInfo( device.Name, device ) );
         }
 
         return devices.ToArray();
