@@ -15,21 +15,21 @@ namespace CamProps.Tests
         [Fact]
         public void PickingAndRefreshingCamerasShowsTheirSetsAndKeepsUnpluggedOnes()
         {
-            using var services = StandInCameras.Connect("J3 Charlie", "J3 Alpha", "J3 Bravo");
+            using var services = StandInCameras.Connect("Refresh Charlie", "Refresh Alpha", "Refresh Bravo");
             var deviceInfos = services.GetRequiredService<VideoDeviceInfoService>();
             var configurations = services.GetRequiredService<VideoDeviceConfigurationService>();
             var refresh = services.GetRequiredService<RefreshDeviceInfosCommand>();
 
             refresh.Execute();
-            Assert.Equal(new[] { "J3 Alpha", "J3 Bravo", "J3 Charlie" }, deviceInfos.DeviceInfos.Select(deviceInfo => deviceInfo.Name));
+            Assert.Equal(new[] { "Refresh Alpha", "Refresh Bravo", "Refresh Charlie" }, deviceInfos.DeviceInfos.Select(deviceInfo => deviceInfo.Name));
             deviceInfos.SelectedVideoDeviceInfo = deviceInfos.DeviceInfos[1];
-            Assert.Equal("J3 Bravo", configurations.AlternativesForCurrentVideoDevice.DeviceInfo.Name);
+            Assert.Equal("Refresh Bravo", configurations.AlternativesForCurrentVideoDevice.DeviceInfo.Name);
 
             // A restore replaces every collection: the selected camera's restored sets are shown.
             configurations.SetConfigurationData(new VideoDevicesConfigurationData
             {
-                ["J3 Bravo"] = new VideoDeviceConfigurationAlternativesData { ["One"] = StandInCameras.Set("One", 1, 1), ["Two"] = StandInCameras.Set("Two", 2, 2) },
-                ["J3 Charlie"] = new VideoDeviceConfigurationAlternativesData { ["Three"] = StandInCameras.Set("Three", 3, 3) }
+                ["Refresh Bravo"] = new VideoDeviceConfigurationAlternativesData { ["One"] = StandInCameras.Set("One", 1, 1), ["Two"] = StandInCameras.Set("Two", 2, 2) },
+                ["Refresh Charlie"] = new VideoDeviceConfigurationAlternativesData { ["Three"] = StandInCameras.Set("Three", 3, 3) }
             });
             var bravoSets = configurations.AlternativesForCurrentVideoDevice;
             Assert.Equal(new[] { "One", "Two" }, bravoSets.Select(set => set.ConfigurationName));
@@ -40,31 +40,31 @@ namespace CamProps.Tests
 
             deviceInfos.SelectedVideoDeviceInfo = deviceInfos.DeviceInfos[1];
             refresh.Execute();
-            Assert.Equal("J3 Bravo", deviceInfos.SelectedVideoDeviceInfo.Name);
+            Assert.Equal("Refresh Bravo", deviceInfos.SelectedVideoDeviceInfo.Name);
             Assert.Same(bravoSets, configurations.AlternativesForCurrentVideoDevice);
             Assert.Same(deviceInfos.SelectedVideoDeviceInfo, bravoSets.DeviceInfo);
 
-            StandInCameras.Plug("J3 Alpha", "J3 Charlie");
+            StandInCameras.Plug("Refresh Alpha", "Refresh Charlie");
             refresh.Execute();
-            Assert.Equal("J3 Alpha", deviceInfos.SelectedVideoDeviceInfo.Name);
+            Assert.Equal("Refresh Alpha", deviceInfos.SelectedVideoDeviceInfo.Name);
             Assert.Null(bravoSets.DeviceInfo.Device);
-            Assert.Equal(new[] { "One", "Two" }, configurations.GetConfigurationData()["J3 Bravo"].Keys);
+            Assert.Equal(new[] { "One", "Two" }, configurations.GetConfigurationData()["Refresh Bravo"].Keys);
 
             // Two cameras of one model report the same name; both are listed.
-            StandInCameras.Plug("J3 Alpha", "J3 Alpha");
+            StandInCameras.Plug("Refresh Alpha", "Refresh Alpha");
             refresh.Execute();
-            Assert.Equal(2, deviceInfos.DeviceInfos.Count(deviceInfo => deviceInfo.Name == "J3 Alpha" && deviceInfo.Device != null));
+            Assert.Equal(2, deviceInfos.DeviceInfos.Count(deviceInfo => deviceInfo.Name == "Refresh Alpha" && deviceInfo.Device != null));
         }
 
         [Fact]
         public void ApplyingSetsPutsTheirValuesOnTheCameraAndLeavesOneActive()
         {
-            using var services = StandInCameras.Connect("J6 Camera");
+            using var services = StandInCameras.Connect("Apply Camera");
             var deviceInfos = services.GetRequiredService<VideoDeviceInfoService>();
             var configurations = services.GetRequiredService<VideoDeviceConfigurationService>();
             var apply = services.GetRequiredService<ApplyConfigurationCommand>();
             deviceInfos.Refresh();
-            deviceInfos.SelectByName("J6 Camera");
+            deviceInfos.SelectByName("Apply Camera");
             var sets = configurations.AlternativesForCurrentVideoDevice;
             var low = sets.AddNewAlternative(StandInCameras.Set("Low", 10, 20));
             var high = sets.AddNewAlternative(StandInCameras.Set("High", 250, 200));
@@ -80,7 +80,7 @@ namespace CamProps.Tests
             Assert.False(high.IsActive);
             Assert.Same(low, sets.SelectedAlternative);
 
-            var unpluggedSet = configurations.GetOrCreateAlternativesForDevice(VideoDeviceInfo.GetPlaceholder("J6 Unplugged"))
+            var unpluggedSet = configurations.GetOrCreateAlternativesForDevice(VideoDeviceInfo.GetPlaceholder("Apply Unplugged"))
                                              .AddNewAlternative(StandInCameras.Set("Gone", 1, 1));
             Assert.False(apply.CanExecute(unpluggedSet));
         }

@@ -18,11 +18,11 @@ namespace CamProps.Tests
         [Fact]
         public void MovingAndSortingChangeTheOrderAndKeepTheSelection()
         {
-            using var services = StandInCameras.Connect("J9 Camera");
+            using var services = StandInCameras.Connect("Move Camera");
             var deviceInfos = services.GetRequiredService<VideoDeviceInfoService>();
             var configurations = services.GetRequiredService<VideoDeviceConfigurationService>();
             deviceInfos.Refresh();
-            deviceInfos.SelectByName("J9 Camera");
+            deviceInfos.SelectByName("Move Camera");
             var sets = configurations.AlternativesForCurrentVideoDevice;
             sets.AddNewAlternative(StandInCameras.Set("Charlie", 1, 1));
             var alpha = sets.AddNewAlternative(StandInCameras.Set("alpha", 1, 1));
